@@ -33,7 +33,7 @@ namespace Grid960
                     throw new InvalidOperationException("FullWidthContent must be a FrameworkElement.");
 
                 var newNewValue = args.NewValue as FrameworkElement;
-                newNewValue.Name = Guid.NewGuid().ToString();
+                newNewValue.Name = "_" + Guid.NewGuid().ToString("N");
                 row.Children.Insert(0, newNewValue);
             }
         }
@@ -65,7 +65,7 @@ namespace Grid960
                     throw new InvalidOperationException("RowWidthContent must be a FrameworkElement.");
 
                 var newNewValue = args.NewValue as FrameworkElement;
-                newNewValue.Name = Guid.NewGuid().ToString();
+                newNewValue.Name = "_" + Guid.NewGuid().ToString("N");
                 row.Children.Insert(row.FullWidthContent == null ? 0 : 1, newNewValue);
             }
         }
