@@ -32,9 +32,9 @@ namespace Grid960
                 if (!(args.NewValue is FrameworkElement))
                     throw new InvalidOperationException("FullWidthContent must be a FrameworkElement.");
 
-                var newNewValue = args.NewValue as FrameworkElement;
-                newNewValue.Name = "_" + Guid.NewGuid().ToString("N");
-                row.Children.Insert(0, newNewValue);
+                var newContent = args.NewValue as FrameworkElement;
+                newContent.Name = "_" + Guid.NewGuid().ToString("N");
+                row.Children.Insert(0, newContent);
             }
         }
 
@@ -64,9 +64,9 @@ namespace Grid960
                 if (!(args.NewValue is FrameworkElement))
                     throw new InvalidOperationException("RowWidthContent must be a FrameworkElement.");
 
-                var newNewValue = args.NewValue as FrameworkElement;
-                newNewValue.Name = "_" + Guid.NewGuid().ToString("N");
-                row.Children.Insert(row.FullWidthContent == null ? 0 : 1, newNewValue);
+                var newContent = args.NewValue as FrameworkElement;
+                newContent.Name = "_" + Guid.NewGuid().ToString("N");
+                row.Children.Insert(row.FullWidthContent == null ? 0 : 1, newContent);
             }
         }
 
